@@ -47,7 +47,7 @@ public class PlaySceneManager : MonoBehaviour
 
 	public void StartGame()
 	{
-		HideText (WaitForStartTextDisplay);
+		HideText (WaitForReturnTextDisplay);
 		GameOn = true;
 		Timing.RunCoroutine (StartFadeFromBlack ());
 	}
