@@ -98,6 +98,7 @@ public static class Program
 		string labelShown = null;
 		float period = 0f, alpha = 1f, nextHit = 0f, nextFaderPrint = 0f, endAt = 60f;
 		int sounds = 0;
+		bool ended = false;
 		while (Time.time < endAt)
 		{
 			Host.Frame();
@@ -143,9 +144,10 @@ public static class Program
 				Say(Name(target.gameObject) + " is hit for 6: HP " + target.HP + (a == 0.5f ? ", hurt" : a == 0.25f ? ", dying: colliders and agent off" : ", no effect"));
 				nextHit = Time.time + 1.5f;
 			}
-			if (attacking.Count > 0 && !PlaySceneManager.instance.GameOn && endAt == 60f)
+			if (attacking.Count > 0 && !PlaySceneManager.instance.GameOn && !ended)
 			{
 				Say("the game has ended");
+				ended = true;
 				endAt = Time.time + 1f;
 			}
 		}
