@@ -206,7 +206,8 @@ public class EnemyLifecycle : MonoBehaviour
 		withinEngagedDistance = true;
 		NPCM.NavMeshAgent_OnEnterEngageDistance();
 
-		StartGeneralLoop ();
+		if (engagedState == "Disengaged")
+			StartGeneralLoop ();
 	}
 
 	void OnExitEngagedDistance()
@@ -217,6 +218,8 @@ public class EnemyLifecycle : MonoBehaviour
 	void StartGeneralLoop()
 	{
 		engagedState = "General";
+		PrepAllowed = false;
+		Timing.KillCoroutines (enemyNameTag ("PrepCoolDownTimer"));
 		Timing.RunCoroutine (StartPrepCoolDownTimer (), enemyNameTag ("PrepCoolDownTimer"));
 
 		NPCM.SetNavMeshAgent_Speed (regularMoveSpeed);

@@ -171,6 +171,30 @@ public class EnemyTests
 		Assert.Equal("PurpleGeneral", Sprite(e));
 		Assert.Equal(4f, Agent(e).speed);
 		Assert.True(PlaySceneManager.instance.GameOn);
+
+		Scenes.objects["Player"].transform.position = e.transform.position;
+		Host.Run(1.6f);
+		Assert.Equal("PurpleGeneral", Sprite(e));
+		RunUntil(() => Sprite(e) == "PurplePrep", 0.5f);
+	}
+
+	[Fact]
+	public void AHurtOrDyingEnemyStaysSoWhenThePlayerComesNear()
+	{
+		var e = SpawnOne();
+		var player = Scenes.objects["Player"].transform;
+		e.OnHit(4);
+		player.position = e.transform.position + new Vector3(5f, 0f, 0f);
+		Host.Run(0.2f);
+		Assert.Equal((0.5f, 0f), (Alpha(e), Agent(e).speed));
+
+		player.position = e.transform.position + new Vector3(20f, 0f, 0f);
+		Host.Run(1f);
+		e.OnHit(100);
+		player.position = e.transform.position;
+		Host.Run(3f);
+		Assert.Equal((0.25f, "PurpleGeneral"), (Alpha(e), Sprite(e)));
+		Assert.True(PlaySceneManager.instance.GameOn);
 	}
 
 	[Fact]

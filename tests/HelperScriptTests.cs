@@ -74,6 +74,7 @@ public class HelperScriptTests
 	{
 		Assert.Equal(new[] { 1f, 0.01f, 0.001f, 0.3048f, 1f }, Array.ConvertAll(new[] { SnapUnit.Meter, SnapUnit.Centimeter, SnapUnit.Millimeter, SnapUnit.Foot, (SnapUnit)99 }, pg_Enum.SnapUnitValue));
 		Assert.Equal(0.0254f, pg_Enum.SnapUnitValue(SnapUnit.Inch), 5);
+		Assert.Equal(0.9144f, pg_Enum.SnapUnitValue(SnapUnit.Yard), 5);
 	}
 
 	[Fact]
