@@ -155,11 +155,9 @@ public class EnemyTests
 		Assert.Equal(1f, Agent(e).speed);
 		RunUntil(() => Sprite(e) == "Attack", 1.2f);
 		Assert.Equal(0f, Agent(e).speed);
-		RunUntil(() => FaderAlpha() > 0.5f, 1f);
+		RunUntil(() => SceneTests.FaderAlpha > 0.5f, 1f);
 		RunUntil(() => !PlaySceneManager.instance.GameOn, 2f);
 	}
-
-	static float FaderAlpha() => SceneTests.FaderAlpha;
 
 	[Fact]
 	public void LeavingAttackRangeDuringPrepGoesBackToGeneral()
