@@ -41,9 +41,9 @@ public class NPCMovement : MonoBehaviour
 		NMA.destination = destination;
 	}
 	
-	public void SetNavMeshAgent_Speed(float defaultSpeed)
+	public void SetNavMeshAgent_Speed(float speed)
 	{
-		NMA.speed = defaultSpeed;
+		NMA.speed = speed;
 	}
 	
 	public void SetNavMeshAgent_Disabled()
