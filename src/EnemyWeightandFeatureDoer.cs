@@ -76,11 +76,11 @@ public class EnemyWeightandFeatureDoer : MonoBehaviour {
         else { return "Red"; }
     }
 
-    void Configurate(string e , EnemyLifecycle EL)
+    void Configurate(string enemyType , EnemyLifecycle EL)
     {
         // Sets startingHP and HP to the same value. A name not matched here leaves the enemy
         // unchanged.
-        if (e == "Purple")
+        if (enemyType == "Purple")
         {
                 EL.GeneralSprite = PurpleGeneral;
                 EL.PrepSprite = PurplePrep;
@@ -88,7 +88,7 @@ public class EnemyWeightandFeatureDoer : MonoBehaviour {
                 EL.startingHP = PurpleHP;
                 EL.HP = PurpleHP;
                 EL.prepSeconds = PurplePrepSeconds;
-        } else if (e == "Blue")
+        } else if (enemyType == "Blue")
         {
                 EL.GeneralSprite = BlueGeneral;
                 EL.PrepSprite = BluePrep;
@@ -97,7 +97,7 @@ public class EnemyWeightandFeatureDoer : MonoBehaviour {
                 EL.HP = BlueHP;
                 EL.prepSeconds = BluePrepSeconds;
         }
-        else if (e == "Yellow")
+        else if (enemyType == "Yellow")
         {
                 EL.GeneralSprite = YellowGeneral;
                 EL.PrepSprite = YellowPrep;
@@ -106,7 +106,7 @@ public class EnemyWeightandFeatureDoer : MonoBehaviour {
                 EL.HP = YellowHP;
                 EL.prepSeconds = YellowPrepSeconds;
         }
-        else if (e == "Red")
+        else if (enemyType == "Red")
         {
                 EL.GeneralSprite = RedGeneral;
                 EL.PrepSprite = RedPrep;
